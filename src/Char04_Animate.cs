@@ -1,0 +1,29 @@
+/*
+ * While enabled, moves the RectTransform up 20 units from its current spot and back in an endless
+ * loop, and kills that tween on disable so loops don't stack.
+ */
+using UnityEngine;
+using DG.Tweening;
+
+public class Char04_Animate : MonoBehaviour
+{
+    void Awake()
+    {
+      
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+    private void OnEnable()
+    {
+        GetComponent<RectTransform>().DOAnchorPosY(20, 2f).SetRelative().SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutSine);
+    }
+    private void OnDisable()
+    {
+        GetComponent<RectTransform>().DOKill();
+    }
+}
