@@ -340,6 +340,8 @@ public class Book : MonoBehaviour
 
     public void UpdateBook()
     {
+        foreach (var page in BookPages)
+            page.UpdateCrystals();
     }
 
     /// <summary>

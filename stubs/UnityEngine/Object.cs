@@ -51,6 +51,7 @@ namespace UnityEngine
         bool active = true;
 
         public Transform transform { get; }
+        public GameObject gameObject => this;
 
         public GameObject(string name = "GameObject")
         {

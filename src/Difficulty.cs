@@ -1,0 +1,7 @@
+/*
+ * The difficulty a player chose.
+ */
+public enum Difficulty
+{
+    Easy, Normal, Hard
+}

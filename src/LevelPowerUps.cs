@@ -1,0 +1,7 @@
+/*
+ * The power-ups of the level bar.
+ */
+public enum LevelPowerUps
+{
+    Wand, Torch, Stake, Whirlwind, Hammer, Lightning
+}

@@ -1,0 +1,7 @@
+/*
+ * Whether the UI takes clicks; Main turns it off while the UI block timer runs.
+ */
+public static class UIDisableInput
+{
+    public static bool Enabled = true;
+}

@@ -1,0 +1,6 @@
+/*
+ * The main menu's error message dialog.
+ */
+public class formError : Dialog
+{
+}
