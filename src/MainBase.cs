@@ -256,6 +256,7 @@ public class MainBase : MonoBehaviour
     {
         GameStarted = true;
 
+        StartUnlockedInfo();
         Load();
     }
 

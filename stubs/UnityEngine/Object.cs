@@ -85,6 +85,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         /// <summary>Depth first over this object and its children, active objects only, as in Unity.</summary>
         public T GetComponentInChildren<T>()
