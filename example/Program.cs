@@ -11,6 +11,7 @@ while ((line = Console.ReadLine()) != null)
 {
     if (line.Trim() == "" || line.StartsWith("#")) continue;
     Console.WriteLine("> " + line);
-    Launcher.Do(line);
+    try { Launcher.Do(line); }
+    catch (Exception e) { Console.WriteLine("! " + (e.InnerException ?? e).Message); }
     Launcher.Print();
 }

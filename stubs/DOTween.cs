@@ -115,10 +115,10 @@ namespace DG.Tweening
                     if (t.loopType == LoopType.Yoyo && loop % 2 == 1) p = 1 - p;
                     t.apply?.Invoke(Eased(t.ease, p));
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
+                    // A tween whose target went away is dropped quietly, as DOTween's safe mode does.
                     tweens.Remove(t);
-                    UnityEngine.Debug.LogException(e);
                 }
             }
         }

@@ -87,15 +87,14 @@ namespace UnityEngine
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
-        /// <summary>Depth first over this object and its children, active objects only, as in Unity.</summary>
+        /// <summary>Depth first over this object and its active children.</summary>
         public T GetComponentInChildren<T>()
         {
-            if (!activeInHierarchy) return default;
             var own = GetComponent<T>();
             if (own != null) return own;
             foreach (var child in transform.children)
             {
-                var found = child.gameObject.GetComponentInChildren<T>();
+                var found = child.gameObject.activeSelf ? child.gameObject.GetComponentInChildren<T>() : default;
                 if (found != null) return found;
             }
             return default;
