@@ -147,6 +147,7 @@ public class JobTests
         Play.WithPlayer();
         Play.Do("LoadingScreen.LoadLevel level");
         int webs = Board.board.TotalCurrentWebs, free = Board.board.TotalTokensLivres;
+        foreach (var webbed in Board.board.TokenList.Where(t => t.PresoPattern == TabObstacle.Web)) webbed.Blocked = true;
 
         Play.Do("move 3", "seconds 3");
 
