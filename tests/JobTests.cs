@@ -145,8 +145,9 @@ public class JobTests
     public void SpiderThrowsAWebAfterItsMoves()
     {
         Play.WithPlayer();
-        Play.Do("LoadingScreen.LoadLevel level");
+        Play.Do("LoadingScreen.LoadLevel level", "seconds 1");
         int webs = Board.board.TotalCurrentWebs, free = Board.board.TotalTokensLivres;
+        // The throw looks for a token at rest and not blocked; blocking the webs already there keeps it off them.
         foreach (var webbed in Board.board.TokenList.Where(t => t.PresoPattern == TabObstacle.Web)) webbed.Blocked = true;
 
         Play.Do("move 3", "seconds 3");

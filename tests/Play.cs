@@ -35,8 +35,12 @@ static class Play
         Restart();
     }
 
-    /// <summary>Quits and starts again on the same user folder.</summary>
-    public static void Restart() => Launcher.Boot(Launcher.ReadConfig(options));
+    /// <summary>Quits and starts again on the same user folder, with other options when they are given.</summary>
+    public static void Restart(params string[] config)
+    {
+        if (config.Length > 0) options = config;
+        Launcher.Boot(Launcher.ReadConfig(options));
+    }
 
     public static void Do(params string[] commands)
     {

@@ -45,7 +45,7 @@ public class SaveRules
 
         Play.Restart();
         Assert.Equal("Welcome, Ana!", Play.Label("MainMenu/edWelcome"));
-        Launcher.Boot(Launcher.ReadConfig(new[] { "--ExternalTranslation", "true", "--GameLanguage", "Spanish" }));
+        Play.Restart("--ExternalTranslation", "true", "--GameLanguage", "Spanish");
 
         Assert.Equal("Hola, Ana!", Play.Label("MainMenu/edWelcome"));
     }
@@ -227,7 +227,7 @@ public class PowerUpRules
     public void CheatKeyUStepsEveryPowerUpAndWrapsToOne()
     {
         Level(3);
-        Launcher.Boot(Launcher.ReadConfig(new[] { "--CheatMode", "true" }));
+        Play.Restart("--CheatMode", "true");
         Play.Do("LoadingScreen.LoadLevel level", "key U");
 
         Assert.Equal(1, Main.main.player.GetPowerUpSave(LevelPowerUps.Hammer).Level);
@@ -303,7 +303,7 @@ public class AchievementRules
         Play.Do("key Escape", "seconds 2.5");
         Assert.True(Main.main.formAchievementUnlocked.gameObject.activeSelf);
 
-        Launcher.Boot(Launcher.ReadConfig(new[] { "--Publisher", "Steam" }));
+        Play.Restart("--Publisher", "Steam");
         Achievements.GetAchievementSave("achiev_01").SetQtde(1);
         Play.Do("seconds 2.5");
 
