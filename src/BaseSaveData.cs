@@ -45,7 +45,8 @@ public class BaseSaveData
 
     public virtual bool ChangedGameMode()
     {
-        return this._Difficulty != Main.main.player.SaveData.Difficulty;
+        return this._GameMode != Main.main.player.SaveData.GameMode
+            || this._Difficulty != Main.main.player.SaveData.Difficulty;
     }
 
     public virtual void  Restore()

@@ -146,13 +146,15 @@ public class Book : MonoBehaviour
                 {
                     // Restores the result without animation: the amulet sits on the last page and
                     // pulses, its slot and frame on the element page are hidden, and that page's
-                    // crystals pulse.
+                    // crystals pulse. The pulse of an earlier opening is rewound and killed first.
                     if (item.Name == "crystal_earth")
                     {
                         AmuletEarth_LastPage.gameObject.SetActive(true);
                         AmuletEarth.gameObject.SetActive(false);
                         AmuletEarth.transform.parent.gameObject.SetActive(false);
                         BookPages[0].AnimateCrystalsCompleted();
+                        AmuletEarth_LastPage.transform.DORewind();
+                        AmuletEarth_LastPage.transform.DOKill();
                         AmuletEarth_LastPage.transform.DOScale(Vector3.one * 1.1f, 1f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
                     }
                     if (item.Name == "crystal_air")
@@ -161,6 +163,8 @@ public class Book : MonoBehaviour
                         AmuletAir.gameObject.SetActive(false);
                         AmuletAir.transform.parent.gameObject.SetActive(false);
                         BookPages[1].AnimateCrystalsCompleted();
+                        AmuletAir_LastPage.transform.DORewind();
+                        AmuletAir_LastPage.transform.DOKill();
                         AmuletAir_LastPage.transform.DOScale(Vector3.one * 1.1f, 1f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
                     }
                     if (item.Name == "crystal_water")
@@ -169,6 +173,8 @@ public class Book : MonoBehaviour
                         AmuletWater.gameObject.SetActive(false);
                         AmuletWater.transform.parent.gameObject.SetActive(false);
                         BookPages[2].AnimateCrystalsCompleted();
+                        AmuletWater_LastPage.transform.DORewind();
+                        AmuletWater_LastPage.transform.DOKill();
                         AmuletWater_LastPage.transform.DOScale(Vector3.one * 1.1f, 1f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
                     }
                     if (item.Name == "crystal_fire")
@@ -177,6 +183,8 @@ public class Book : MonoBehaviour
                         AmuletFire.gameObject.SetActive(false);
                         AmuletFire.transform.parent.gameObject.SetActive(false);
                         BookPages[3].AnimateCrystalsCompleted();
+                        AmuletFire_LastPage.transform.DORewind();
+                        AmuletFire_LastPage.transform.DOKill();
                         AmuletFire_LastPage.transform.DOScale(Vector3.one * 1.1f, 1f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
                     }
                 }
@@ -287,6 +295,7 @@ public class Book : MonoBehaviour
         ActivePage = BookPages[BookPage];
         ActivePage.gameObject.SetActive(true);
         // Buttons follow the forced page switch so paging matches what is shown.
+        Main.main.player.SaveData.ActivePageBook = BookPage + 1;
         instance.DisableEnablePriorNextButtons();
         yield return new WaitForSeconds(4f);
 
@@ -316,6 +325,7 @@ public class Book : MonoBehaviour
         ActivePage.gameObject.SetActive(true);
         AmuletAnim.transform.DOMove(CrystalLastPage.transform.position, 2f);
         AmuletAnim.transform.DOScale(Vector3.one, 2f).SetEase(Ease.InBack);
+        Main.main.player.SaveData.ActivePageBook = BookPages.IndexOf(ActivePage) + 1;
         instance.DisableEnablePriorNextButtons();
         yield return new WaitForSeconds(2f);
 
@@ -392,12 +402,13 @@ public class Book : MonoBehaviour
     }
     /// <summary>
     /// Prior shows above page 1, and Next needs a following page whose left half is unlocked. The
-    /// count check short-circuits first, so on page 5 of 5 BookPages[5] is never indexed.
+    /// count check short-circuits first, so on page 5 of 5 BookPages[5] is never indexed. A torn
+    /// book shows neither.
     /// </summary>
     public void DisableEnablePriorNextButtons()
     {
-        btPrior.gameObject.SetActive(Main.main.player.SaveData.ActivePageBook > 1);
-        btNext.gameObject.SetActive(Main.main.player.SaveData.ActivePageBook < BookPages.Count 
+        btPrior.gameObject.SetActive(!Main.main.player.SaveData.BookRasgado && Main.main.player.SaveData.ActivePageBook > 1);
+        btNext.gameObject.SetActive(!Main.main.player.SaveData.BookRasgado && Main.main.player.SaveData.ActivePageBook < BookPages.Count 
             && BookPages[Main.main.player.SaveData.ActivePageBook].LeftPageActive());
     }
 }

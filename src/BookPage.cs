@@ -187,12 +187,14 @@ public class BookPage : MonoBehaviour
     }
 
     /// <summary>
-    /// Pulses every crystal to 1.2 with an endless yoyo.
+    /// Pulses every crystal to 1.2 with an endless yoyo, in place of the pulse it already had.
     /// </summary>
     public void AnimateCrystalsCompleted()
     {
         for (int i = 0; i < Crystals.Count; i++)
         {
+            Crystals[i].transform.DORewind();
+            Crystals[i].transform.DOKill();
             Crystals[i].transform.DOScale(Vector3.one * 1.2f, 1f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
         }
     }

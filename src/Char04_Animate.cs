@@ -1,6 +1,7 @@
 /*
  * While enabled, moves the RectTransform up 20 units from its current spot and back in an endless
- * loop, and kills that tween on disable so loops don't stack.
+ * loop, and rewinds and kills that tween on disable so loops don't stack and the element goes back
+ * to its spot.
  */
 using UnityEngine;
 using DG.Tweening;
@@ -24,6 +25,7 @@ public class Char04_Animate : MonoBehaviour
     }
     private void OnDisable()
     {
+        GetComponent<RectTransform>().DORewind();
         GetComponent<RectTransform>().DOKill();
     }
 }

@@ -44,8 +44,7 @@ public class LevelPowerUpBar: MonoBehaviour
      /// <summary>
      /// The hovered token from which the current TokensAfetados was built. It is compared with
      /// Board.board.TokenMouseOver so the list is rebuilt only when the hovered token changes. It
-     /// keeps its value while no power-up is active, so activating one over the same token leaves
-     /// the list empty until the pointer reaches another token.
+     /// is cleared while no power-up is active, so activating one over a token builds the list.
      /// </summary>
      public Token TokenEmFoco;
      public CanvasGroup Help;
@@ -61,7 +60,10 @@ public class LevelPowerUpBar: MonoBehaviour
      {
         // Clearing on every frame means no stale targets remain once ActivePowerUp is cleared.
         if (!ActivePowerUp)
+        {
             TokensAfetados.Clear();
+            TokenEmFoco = null;
+        }
 
         // With cheats enabled, pressing U unlocks every entry and steps its level through 1, 2, 3
         // and back to 1. For example, a saved level 3 becomes 4 and is reset to 1, while a level 0

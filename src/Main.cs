@@ -277,9 +277,9 @@ public class GameDate
             case 5: return "May";
             case 6: return "Jun";
             case 7: return "Jul";
-            case 8: return "Ago";
+            case 8: return "Aug";
             case 9: return "Sep";
-            case 10: return "Out";
+            case 10: return "Oct";
             case 11: return "Nov";
             case 12: return "Dec";
             default: return "";

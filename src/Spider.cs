@@ -78,7 +78,7 @@ public class Spider : MonoBehaviour
     {
         Balancando = false;
         // Random.Range with ints excludes the maximum, so the first sway comes after 1 to 4 whole
-        // seconds and later sways after 5 to 14.
+        // seconds and later sways 5 to 14 seconds after the previous one ends.
         NextBalancada = UnityEngine.Random.Range(1,5);    
         Sprite=GetComponent<SpriteRenderer>();
     }
@@ -104,8 +104,7 @@ public class Spider : MonoBehaviour
                 // 1.6 s, to +25 by 4.8 s, and back to 0 by 6.4 s.
                 transform.DOLocalRotate(new Vector3(0, 0, -25), 1.6f).SetEase(Ease.InOutSine);
                 transform.DOLocalRotate(new Vector3(0, 0, 25), 3.2f).SetDelay(1.6f).SetEase(Ease.InOutSine);
-                transform.DOLocalRotate(new Vector3(0, 0, 0), 1.6f).SetDelay(4.8f).SetEase(Ease.InOutSine);
-                Balancando = false;
+                transform.DOLocalRotate(new Vector3(0, 0, 0), 1.6f).SetDelay(4.8f).SetEase(Ease.InOutSine).OnComplete(() => Balancando = false);
                 NextBalancada = UnityEngine.Random.Range(5, 15);
             }
         }
@@ -116,13 +115,13 @@ public class Spider : MonoBehaviour
         Token Token = Board.board.RandomToken();
         int cont=0;
         // Draws up to 10 more random tokens, looking for one that is not moving, has rested over
-        // 0.5 s, and is not swapping, dying or blocked.
+        // 0.5 s, and is not swapping, dying or blocked, and gives up the throw once 10 are drawn.
         while ((Token.EmMovimento>0 || Token.TempoParado<=0.5f ||Token.FazendoSwapCom!=null || Token.Morrendo || Token.Blocked) && cont<10)
         {
             Token = Board.board.RandomToken();
             cont++;
         }
-        if (cont>10)
+        if (cont>=10)
         {
             return;
         }

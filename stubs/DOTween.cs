@@ -209,5 +209,13 @@ namespace DG.Tweening
             Float(target, () => target.anchoredPosition.y, y => target.anchoredPosition = target.anchoredPosition with { y = y }, endValue, duration);
 
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target);
+
+        /// <summary>Sends every started tween of the target back to its start value.</summary>
+        public static int DORewind(this Component target, bool includeDelay = true)
+        {
+            var started = DOTween.tweens.FindAll(t => ReferenceEquals(t.target, target) && t.started);
+            started.ForEach(t => t.apply?.Invoke(0));
+            return started.Count;
+        }
     }
 }

@@ -155,6 +155,12 @@ public class JobTests
         Assert.Equal(webs + 1, Board.board.TotalCurrentWebs);
         Assert.Equal(free - 1, Board.board.TotalTokensLivres);
         Assert.Equal(webs + 1, Board.board.TokenList.Count(t => t.PresoPattern == TabObstacle.Web));
+
+        // With no token fit for a web, the throw is given up.
+        foreach (var token in Board.board.TokenList) token.Blocked = true;
+        Play.Do("move 3", "seconds 3");
+
+        Assert.Equal(webs + 1, Board.board.TotalCurrentWebs);
     }
 
     [Fact]

@@ -184,6 +184,18 @@ public class MenuAndMapRules
         Assert.Equal(1, Play.Player.ActivePageBook);
         Assert.False(Play.Find<Book>().btNext.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void TornBookOpensOnItsSavedPageWithNoPaging()
+    {
+        Play.WithPlayer(p => { p.SaveData.BookRasgado = true; p.SaveData.ActivePageBook = 2; });
+        Play.Do("LoadingScreen.LoadLevel map", "Map.ShowBook", "seconds 1");
+
+        var book = Play.Find<Book>();
+        Assert.Same(book.BookPages[1], book.ActivePage);
+        Assert.False(book.btPrior.gameObject.activeSelf);
+        Assert.False(book.btNext.gameObject.activeSelf);
+    }
 }
 
 public class PowerUpRules
