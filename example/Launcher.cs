@@ -155,10 +155,10 @@ public static class Launcher
                 for (int linha = 0; linha < 8; linha++)
                     b.TokenList.Add(Add<Token>($"Token {coluna} {linha}", b.transform, t =>
                     {
-                        t.Anexasdoem.Coluna = t.transform.GetSiblingIndex() / 8;
-                        t.Anexasdoem.Linha = t.transform.GetSiblingIndex() % 8;
-                        t.TokenID = (t.Anexasdoem.Coluna + 2 * t.Anexasdoem.Linha) % 5;
-                        t.transform.localPosition = new Vector3(100 * t.Anexasdoem.Coluna, -100 * t.Anexasdoem.Linha, 0);
+                        t.Position.Coluna = t.transform.GetSiblingIndex() / 8;
+                        t.Position.Linha = t.transform.GetSiblingIndex() % 8;
+                        t.TokenID = (t.Position.Coluna + 2 * t.Position.Linha) % 5;
+                        t.transform.localPosition = new Vector3(100 * t.Position.Coluna, -100 * t.Position.Linha, 0);
                     }));
             // A few pieces of each kind the power-ups aim at.
             b.BoardTokenInColunaLinha(0, 0).Info.TipoToken = TipoToken.Rock;
@@ -378,7 +378,7 @@ public static class Launcher
         if (Board.board)
             watch["board"] = $"webs {Board.board.TotalCurrentWebs}, free {Board.board.TotalTokensLivres}, moves {Board.board.Statistics.Movements}, score {Board.board.Statistics.Score}";
         if (LevelPowerUpBar.instance)
-            watch["targets"] = string.Join(" ", LevelPowerUpBar.instance.TokensAfetados.Select(t => t.Anexasdoem.Coluna + "," + t.Anexasdoem.Linha));
+            watch["targets"] = string.Join(" ", LevelPowerUpBar.instance.TokensAfetados.Select(t => t.Position.Coluna + "," + t.Position.Linha));
         return watch;
     }
 }

@@ -48,7 +48,7 @@ public class Board : MonoBehaviour
     /// </summary>
     public Token BoardTokenInColunaLinha(int coluna, int linha)
     {
-        return TokenList.Find(token => token.Anexasdoem.Coluna == coluna && token.Anexasdoem.Linha == linha);
+        return TokenList.Find(token => token.Position.Coluna == coluna && token.Position.Linha == linha);
     }
 
     /// <summary>

@@ -13,7 +13,7 @@ using UnityEngine;
 public class LevelPowerUpBar: MonoBehaviour
 {
     /******************************************
-      Powe Up List
+      Power Up List
     *******************************************/
      public static LevelPowerUpBar instance;
     
@@ -111,14 +111,14 @@ public class LevelPowerUpBar: MonoBehaviour
                                 // Each lookup result is null-checked before use, so a null result
                                 // adds nothing.
                                 Token token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna - 1,
-                                        TokenEmFoco.Anexasdoem.Linha);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna - 1,
+                                        TokenEmFoco.Position.Linha);
                                 if (token != null && token.Info.TipoToken == TipoToken.Token &&
                                     token.PresoPattern == TabObstacle.Nothing)
                                     TokensAfetados.Add(token);
                                 token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna + 1,
-                                        TokenEmFoco.Anexasdoem.Linha);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna + 1,
+                                        TokenEmFoco.Position.Linha);
                                 if (token != null && token.Info.TipoToken == TipoToken.Token &&
                                     token.PresoPattern == TabObstacle.Nothing)
                                     TokensAfetados.Add(token);
@@ -129,14 +129,14 @@ public class LevelPowerUpBar: MonoBehaviour
                             if (ActivePowerUp.PowerUpSave.Level >= 3)
                             {
                                 Token token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna,
-                                        TokenEmFoco.Anexasdoem.Linha - 1);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna,
+                                        TokenEmFoco.Position.Linha - 1);
                                 if (token != null && token.Info.TipoToken == TipoToken.Token &&
                                     token.PresoPattern == TabObstacle.Nothing)
                                     TokensAfetados.Insert(0, token);
                                 token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna,
-                                        TokenEmFoco.Anexasdoem.Linha + 1);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna,
+                                        TokenEmFoco.Position.Linha + 1);
                                 if (token != null && token.Info.TipoToken == TipoToken.Token &&
                                     token.PresoPattern == TabObstacle.Nothing)
                                     TokensAfetados.Add(token);
@@ -155,14 +155,14 @@ public class LevelPowerUpBar: MonoBehaviour
                             if (ActivePowerUp.PowerUpSave.Level >= 2)
                             {
                                 Token token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna - 1,
-                                        TokenEmFoco.Anexasdoem.Linha);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna - 1,
+                                        TokenEmFoco.Position.Linha);
                                 if (token != null && token.Info.TipoToken == TipoToken.Token &&
                                     token.PresoPattern == TabObstacle.Web)
                                     TokensAfetados.Add(token);
                                 token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna + 1,
-                                        TokenEmFoco.Anexasdoem.Linha);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna + 1,
+                                        TokenEmFoco.Position.Linha);
                                 if (token != null && token.Info.TipoToken == TipoToken.Token &&
                                     token.PresoPattern == TabObstacle.Web)
                                     TokensAfetados.Add(token);
@@ -171,14 +171,14 @@ public class LevelPowerUpBar: MonoBehaviour
                             if (ActivePowerUp.PowerUpSave.Level >= 3)
                             {
                                 Token token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna,
-                                        TokenEmFoco.Anexasdoem.Linha - 1);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna,
+                                        TokenEmFoco.Position.Linha - 1);
                                 if (token != null && token.Info.TipoToken == TipoToken.Token &&
                                     token.PresoPattern == TabObstacle.Web)
                                     TokensAfetados.Insert(0, token);
                                 token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna,
-                                        TokenEmFoco.Anexasdoem.Linha + 1);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna,
+                                        TokenEmFoco.Position.Linha + 1);
                                 if (token != null && token.Info.TipoToken == TipoToken.Token &&
                                     token.PresoPattern == TabObstacle.Web)
                                     TokensAfetados.Add(token);
@@ -196,13 +196,13 @@ public class LevelPowerUpBar: MonoBehaviour
                             if (ActivePowerUp.PowerUpSave.Level >= 2)
                             {
                                 Token token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna - 1,
-                                        TokenEmFoco.Anexasdoem.Linha);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna - 1,
+                                        TokenEmFoco.Position.Linha);
                                 if (token != null && token.Info.TipoToken == TipoToken.Imp)
                                     TokensAfetados.Add(token);
                                 token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna + 1,
-                                        TokenEmFoco.Anexasdoem.Linha);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna + 1,
+                                        TokenEmFoco.Position.Linha);
                                 if (token != null && token.Info.TipoToken == TipoToken.Imp)
                                     TokensAfetados.Add(token);
                             }
@@ -210,13 +210,13 @@ public class LevelPowerUpBar: MonoBehaviour
                             if (ActivePowerUp.PowerUpSave.Level >= 3)
                             {
                                 Token token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna,
-                                        TokenEmFoco.Anexasdoem.Linha - 1);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna,
+                                        TokenEmFoco.Position.Linha - 1);
                                 if (token != null && token.Info.TipoToken == TipoToken.Imp)
                                     TokensAfetados.Insert(0, token);
                                 token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna,
-                                        TokenEmFoco.Anexasdoem.Linha + 1);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna,
+                                        TokenEmFoco.Position.Linha + 1);
                                 if (token != null && token.Info.TipoToken == TipoToken.Imp)
                                     TokensAfetados.Add(token);
                             }
@@ -237,8 +237,8 @@ public class LevelPowerUpBar: MonoBehaviour
                             if (ActivePowerUp.PowerUpSave.Level >= 2)
                             {
                                 Token token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna - 1,
-                                        TokenEmFoco.Anexasdoem.Linha);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna - 1,
+                                        TokenEmFoco.Position.Linha);
                                 if (token != null)
                                     if (token.Info.TipoToken == TipoToken.Rock ||
                                         token.Info.TipoToken == TipoToken.Gate ||
@@ -246,8 +246,8 @@ public class LevelPowerUpBar: MonoBehaviour
                                        && token.Info.TipoToken <= TipoToken.Portal4))
                                         TokensAfetados.Add(token);
                                 token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna + 1,
-                                        TokenEmFoco.Anexasdoem.Linha);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna + 1,
+                                        TokenEmFoco.Position.Linha);
                                 if (token != null)
                                     if (token.Info.TipoToken == TipoToken.Rock ||
                                         token.Info.TipoToken == TipoToken.Gate ||
@@ -259,8 +259,8 @@ public class LevelPowerUpBar: MonoBehaviour
                             if (ActivePowerUp.PowerUpSave.Level >= 3)
                             {
                                 Token token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna,
-                                        TokenEmFoco.Anexasdoem.Linha - 1);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna,
+                                        TokenEmFoco.Position.Linha - 1);
                                 if (token != null)
                                     if (token.Info.TipoToken == TipoToken.Rock ||
                                         token.Info.TipoToken == TipoToken.Gate ||
@@ -268,8 +268,8 @@ public class LevelPowerUpBar: MonoBehaviour
                                        && token.Info.TipoToken <= TipoToken.Portal4))
                                         TokensAfetados.Insert(0, token);
                                 token = Board.board.
-                                    BoardTokenInColunaLinha(TokenEmFoco.Anexasdoem.Coluna,
-                                        TokenEmFoco.Anexasdoem.Linha + 1);
+                                    BoardTokenInColunaLinha(TokenEmFoco.Position.Coluna,
+                                        TokenEmFoco.Position.Linha + 1);
                                 if (token != null)
                                     if (token.Info.TipoToken == TipoToken.Rock ||
                                         token.Info.TipoToken == TipoToken.Gate ||

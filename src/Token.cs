@@ -13,7 +13,7 @@ public class Token : MonoBehaviour
     public int TokenID;
 
     [Header("Runtime")]
-    public TokenPosition Anexasdoem = new TokenPosition();
+    public TokenPosition Position = new TokenPosition();
     public TabObstacle PresoPattern;
     public int   EmMovimento;
     public float TempoParado;
