@@ -67,13 +67,13 @@ public class BaseSaveData
         Main.main.SetCustomCursor(this.CustomCursor);
     }
 
-    public virtual bool TemPlayer(string text)
+    public virtual bool TemPlayer(string name)
     {
         // Names must match exactly, case included; an empty list gives false.
         bool returnValue = false;
-        foreach (var obj in this.playerList)
+        foreach (var player in this.playerList)
         {
-            if (obj.SaveData.Name == text)
+            if (player.SaveData.Name == name)
             {
                 returnValue = true;
                 break;

@@ -203,8 +203,8 @@ public class MainBase : MonoBehaviour
         if (Input.GetKey(KeyCode.LeftControl) && Input.GetKey(KeyCode.LeftAlt))
             if (Input.GetKeyDown(KeyCode.B) || Input.GetKeyDown(KeyCode.V))
             {
-                var    obj       = BuildVersion.transform.parent.gameObject;
-                obj.SetActive(!obj.activeSelf);
+                var panel = BuildVersion.transform.parent.gameObject;
+                panel.SetActive(!panel.activeSelf);
                 ShowBuildVersion = !ShowBuildVersion;
             }
 
@@ -373,9 +373,9 @@ public class MainBase : MonoBehaviour
         // After the delay, the current EventSystem is disabled and enabled again; this assumes one
         // exists at that moment.
         yield return new WaitForSeconds(Delay);
-        var p = UnityEngine.EventSystems.EventSystem.current;
-        p.enabled = false;
-        p.enabled = true;
+        var eventSystem = UnityEngine.EventSystems.EventSystem.current;
+        eventSystem.enabled = false;
+        eventSystem.enabled = true;
     }
 
     /// <summary>
@@ -434,10 +434,9 @@ public class MainBase : MonoBehaviour
 
     public string GetSaveFolder()
     {
-        var docs = "";
         // The subfolder under the user's application-data directory depends on whether the
         // publisher is Steam, so the two builds keep separate saves.
-        docs = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), (Main.main.Config.Publisher == Publisher.Steam ? "GarriTix/Secrets of Magic 2 - Witches and Wizards (Steam)/" : "GarriTix/Secrets of Magic 2 - Witches and Wizards/"));
+        var docs = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), (Main.main.Config.Publisher == Publisher.Steam ? "GarriTix/Secrets of Magic 2 - Witches and Wizards (Steam)/" : "GarriTix/Secrets of Magic 2 - Witches and Wizards/"));
 
         if (Directory.Exists(docs) == false)
             Directory.CreateDirectory(docs);
