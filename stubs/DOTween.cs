@@ -211,7 +211,7 @@ namespace DG.Tweening
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target);
 
         /// <summary>Sends every started tween of the target back to its start value.</summary>
-        public static int DORewind(this Component target, bool includeDelay = true)
+        public static int DORewind(this Component target)
         {
             var started = DOTween.tweens.FindAll(t => ReferenceEquals(t.target, target) && t.started);
             started.ForEach(t => t.apply?.Invoke(0));
